@@ -29,7 +29,7 @@ namespace BelneVel.AxWrapper
 
 	public abstract class AxWrapperBase : Control
 	{
-		private readonly string clsid;
+		private readonly Guid clsid;
 
 		private object ocx;
 
@@ -43,7 +43,7 @@ namespace BelneVel.AxWrapper
 
 		protected AxWrapperBase(string clsid, DispMode displayState, CmdBarMode commandBarMode)
 		{
-			this.clsid = clsid;
+			this.clsid = new Guid(clsid);
 		}
 
 		public object EventSink { get; internal set; }
@@ -52,7 +52,7 @@ namespace BelneVel.AxWrapper
 		{
 			if (ocx == null)
 			{
-				Type type = Array.Find(typeof(AxWrapperBase).Assembly.GetTypes(), t => t.GUID == new Guid(clsid));
+				Type type = Array.Find(typeof(AxWrapperBase).Assembly.GetTypes(), t => t.GUID == clsid);
 				ocx = Activator.CreateInstance(type, this);
 			}
 			return ocx;
