@@ -173,15 +173,17 @@ namespace BelneVel.Navigator.Tests
 		}
 
 		[Fact]
-		public void DisconnectingExitsTheControlAndStopsFollowingTheRobot()
+		public void DisconnectingExitsTheControlAndStopsFollowingTheRobotAndTheDevice()
 		{
 			Connect();
 
 			navigator.Disconnect();
 			model.Robot.SetModeOp(OperationModes.Ext);
+			model.ChangeDevice(20);
 
 			Assert.Equal("ExitOCX", control.Calls[control.Calls.Count - 1]);
 			Assert.Equal("mFH", navigator.MenuBar.Name);
+			Assert.Equal(0, control.UserMode);
 		}
 	}
 }

@@ -206,6 +206,11 @@ namespace BelneVel.Navigator
 				robot.Interpreters[1].ProgramStateChanged -= new ProgramStateChangedEventHandler(OnProgramState1Changed);
 			}
 
+			if (krcModel != null)
+			{
+				krcModel.DeviceChanged -= new EventHandler(OnDeviceChanged);
+			}
+
 			base.OnDisconnection();
 		}
 
