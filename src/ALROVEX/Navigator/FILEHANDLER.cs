@@ -204,10 +204,6 @@ namespace BelneVel.Navigator
 			{
 				robot.ModeOperationChanged -= new ModeOperationChangedEventHandler(OnModeOperationChanged);
 				robot.Interpreters[1].ProgramStateChanged -= new ProgramStateChangedEventHandler(OnProgramState1Changed);
-			}
-
-			if (krcModel != null)
-			{
 				krcModel.DeviceChanged -= new EventHandler(OnDeviceChanged);
 			}
 
