@@ -343,7 +343,7 @@ namespace BelneVel.Navigator
 				// Event nur auswerten, falls der Input gültig ist.
 				if(Enum.IsDefined(typeof(ModulProcs), (int)nProcID))
 				{
-					ModulProcs proc = (ModulProcs)Enum.ToObject(typeof(ModulProcs), nProcID);
+					ModulProcs proc = (ModulProcs)nProcID;
 					DoMPEventArgs e = new DoMPEventArgs(proc, strParaList, (string[])astrItemNames, bCancel);
 					doMPEvent(this, e);
 					bCancel = e.Cancel;
@@ -429,7 +429,7 @@ namespace BelneVel.Navigator
 				// Event nur auswerten, falls der Input gültig ist.
 				if(Enum.IsDefined(typeof(ModulProcs), (int)nProcID))
 				{
-					ModulProcs proc = (ModulProcs)Enum.ToObject(typeof(ModulProcs), nProcID);
+					ModulProcs proc = (ModulProcs)nProcID;
 					afterMPEvent(this, new AfterMPEventArgs(proc, strParaList, (string[])astrItemNames, bOK));
 				}
 			}
