@@ -462,13 +462,13 @@ namespace BelneVel.Navigator
 				return;
 			}
 
-			string bName = name;
-			if((isEditorActive == true) && (bName != ""))
+			string barName = name;
+			if((isEditorActive == true) && (barName != ""))
 			{
-				bName += "_E";
+				barName += "_E";
 			}
 
-			base.SetSoftKeyBar(bName);
+			base.SetSoftKeyBar(barName);
 		}
 
 		/// <summary>
