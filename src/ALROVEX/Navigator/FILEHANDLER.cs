@@ -489,7 +489,7 @@ namespace BelneVel.Navigator
 		/// <returns>Ein <see cref="MenuBarIdentifyer"/>.</returns>
 		protected MenuBarIdentifyer BuildMenuBar()
 		{
-			MenuBarIdentifyer indentifyer = base.GetMenuBarIntern();
+			MenuBarIdentifyer menuBar = base.GetMenuBarIntern();
 
 			if(krcModel != null)
 			{
@@ -507,10 +507,10 @@ namespace BelneVel.Navigator
 					strMenuBar += "Sel";
 				}
 	
-				indentifyer = new MenuBarIdentifyer("MENU", strMenuBar);
+				menuBar = new MenuBarIdentifyer("MENU", strMenuBar);
 			}
 
-			return indentifyer;
+			return menuBar;
 		}
 
 		/// <summary>
